@@ -1,0 +1,108 @@
+using CoreDataAcces.DataAcces;
+using CoreEntity.Inventario.Entity;
+using CoreEntity.Inventario.SotoredProc;
+using CoreEntity.Inventario.Views;
+using Microsoft.AspNetCore.Components;
+using Microsoft.JSInterop;
+using MudBlazor;
+using SolvoTor.Helpers;
+
+namespace SolvoTor.Components.Pages
+{
+    public partial class ArticulosTransactions
+    {
+        
+        [Inject]
+        OptionsView _optView { get; set; }
+        
+        [Inject]
+        IJSRuntime _js { get; set; }
+        
+        [Inject]
+        IGenericDataAcces? _data { get; set; }
+
+        bool cargando = true;
+        private Articulos Articulo = new();
+        private List<Umd> UnidadesMedidaLst = [];
+        private List<ArticulosUmdView> Presentaciones = [];
+        private List<ArticulosClasificacionDto> lstArticulosClasificaDto = [];
+
+        protected override async Task OnInitializedAsync()
+        {
+            try
+            {
+                UnidadesMedidaLst = await _data.QueryAll<Umd>("*");
+                var art = await _data.QueryOneExpr<Articulos>(x => x.ArticuloId == 1014);
+                Articulo = art;
+                var artpres = await _data.QueryAllExpr<ArticulosUmdView>(x => x.ArticuloId == 1014);
+                Presentaciones = artpres;
+                // The classification query takes a single criterion: a list of item ids as
+                // strings, built from the item just loaded.
+                var lst = await _data.QueryAllCrit<ArticulosClasificacionDto>(new object[] { new List<string>() { Articulo.ArticuloId.ToString() } });
+                lstArticulosClasificaDto = lst;
+                // Cleared only after every query has finished, so the steps never render with
+                // partly loaded lists.
+                cargando = false;
+            }
+            catch (System.Exception e)
+            {
+                // Cleared on failure too, otherwise the spinner would stay up forever; the steps
+                // then show whatever lists did load.
+                cargando = false;
+                await _optView.MessajeErrorTryShow(e.Message);
+            }
+        }
+
+        MudStepper stepper;
+        private async Task OnStepChanged(int nuevoIndex)
+        {
+            // Espera a que el DOM pinte el nuevo step
+            await Task.Delay(50);
+            // Subir scroll al inicio
+            await _js.InvokeVoidAsync("window.scrollTo", 0, 0);
+        }
+        void Regresar() { }
+        void CrearNuevo() { }
+        void EditarExistente() { }
+        void Inactivar() { }
+        void BuscarArticulo() { }
+
+        private async Task ActualizarDatos()
+        {
+            try
+            {
+                // Guards against a null item, which the bound steps could assign back.
+                if (Articulo == null)
+                {
+                    await _optView.MessajeErrorTryShow($"Posible referencia a objeto Articulo nula");
+                    return;
+                }
+                var tran = new ArticulosTransact(Articulo);
+
+                if(tran is not null)
+                {
+                    // Presentations and classifications travel as JSON strings inside the one
+                    // transaction object, so the whole save goes through a single Crud call.
+                    tran.ArticulosUnidadesMedidaJson = Newtonsoft.Json.JsonConvert.SerializeObject(Presentaciones);
+                    tran.ArticulosClaificacionJson = Newtonsoft.Json.JsonConvert.SerializeObject(lstArticulosClasificaDto);
+                    // An id of 0 means the item has not been stored yet, so it is sent as type 0;
+                    // any other id is sent as type 1.
+                    tran.TipoTrans = Articulo.ArticuloId == 0 ? 0 : 1;
+                    var res = await _data.Crud<ArticulosTransact>(tran, 2, null);
+
+                    if(res is not null)
+                    {
+                        await _optView.MessajeErrorTryShow($"Congratulations");
+                    }
+                 
+                }
+            }
+            catch (System.Exception ex)
+            {
+                await _optView.MessajeErrorTryShow(ex.Message);
+            }
+            
+        }
+        
+    }
+}
