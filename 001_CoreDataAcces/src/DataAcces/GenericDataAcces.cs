@@ -149,10 +149,10 @@ namespace CoreDataAcces.DataAcces
                                                                      QuoteIdentifier(NameColumn), FechaInicio, FechaFin);
                             }
 
+                            // Sent on its own too; a dictionary that follows joins it with AND.
+                            param.ParamStr = crytLike;
                         }
 
-                        // A date range on its own only sets crytLike and never reaches ParamStr;
-                        // it is sent only when a dictionary follows it.
                         if (_crit is Dictionary<string, string>)
                         {
                             //filtro dictionary

@@ -22,9 +22,9 @@ namespace CoreDataAcces.Helpers
         }
         public static List<string> ToListStr(string valores)
         {
-           // Drops empty pieces and trims the rest, e.g. "a, ,b" gives ["a", "", "b"] because the
-           // middle piece is only trimmed after the split; ",," gives an empty list.
-           return valores.Split(',', StringSplitOptions.RemoveEmptyEntries)
+           // Trims each piece and drops the empty ones, e.g. "a, ,b" gives ["a", "b"]; ",," gives
+           // an empty list.
+           return valores.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
                    .Select(s => s.Trim())
                    .ToList();
         }
