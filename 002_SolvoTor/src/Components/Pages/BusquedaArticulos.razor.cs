@@ -28,7 +28,7 @@ namespace SolvoTor.Components.Pages
         /// </summary>
         [Inject] private IJSRuntime _js { get; set; } = null!;
         [Inject] private OptionsView _optView { get; set; } = null!;
-        [Inject] private DataAcces.IGenericDataAcces _data { get; set; } = null!;
+        [Inject] private CoreDataAcces.DataAcces.IGenericDataAcces _data { get; set; } = null!;
 
         /// <summary>
         /// Stays 0 until the select raises onchange.

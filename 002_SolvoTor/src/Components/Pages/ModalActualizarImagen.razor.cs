@@ -193,10 +193,10 @@ namespace SolvoTor.Components.Pages
         private async Task CargarPreview(FileResult foto)
         {
             using var stream = await foto.OpenReadAsync();
-            // Every picked or captured photo is re-encoded here at quality 85 with a 200 KB
-            // target, so the bytes kept are no longer the original file.
+            // Every picked or captured photo is re-encoded here at quality 85 as a 200x200 square,
+            // so the bytes kept are no longer the original file.
             imagenBytesSeleccionada = await SolvoTor.Helpers.ImagesOptions
-                .RedimensionarImagenAsync(stream, maxTamanoKb: 200, calidad: 85);
+                .RedimensionarImagenAsync(stream, tamañoDeseado: 200, calidad: 85);
             // Fixed because the resize step above always produces JPEG, whatever format the camera
             // or gallery gave.
             contentTypeSeleccionado = "image/jpeg";
