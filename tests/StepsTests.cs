@@ -13,10 +13,10 @@ public class StepsTests : AppContexto
     private void Calculadora(IRenderedComponent<CostosPreciosStep> step, string campo, string valor)
     {
         dialogos ??= Render<MudDialogProvider>();
-        step.Find(campo).Click();
+        En(step, () => step.Find(campo).Click());
         dialogos.WaitForAssertion(() => dialogos.Find(".mud-dialog input"));
-        dialogos.Find(".mud-dialog input").Change(valor);
-        dialogos.FindAll(".mud-dialog button").Single(b => b.TextContent.Contains("Aceptar")).Click();
+        En(dialogos, () => dialogos.Find(".mud-dialog input").Change(valor));
+        Boton(dialogos, "Aceptar");
     }
 
     [Fact]
@@ -42,7 +42,7 @@ public class StepsTests : AppContexto
         Articulos cambiado = null;
         var step = Render<DatosGeneralesStep>(p => p.Add(x => x.Articulo, articulo).Add(x => x.ArticuloChanged, a => cambiado = a));
 
-        step.Find(".dg-nombre input").Change("Nuevo nombre");
+        Escribir(step, ".dg-nombre input", "Nuevo nombre");
 
         Assert.Equal("Nuevo nombre", cambiado?.NombreCorto);
     }

@@ -32,9 +32,25 @@ namespace SolvoTor.Components.Pages
             try
             {
                 UnidadesMedidaLst = await _data.QueryAll<Umd>("*");
-                var art = await _data.QueryOneExpr<Articulos>(x => x.ArticuloId == 1014);
+                await CargarArticulo(1014);
+            }
+            catch (System.Exception e)
+            {
+                cargando = false;
+                await _optView.MessajeErrorTryShow(e.Message);
+            }
+        }
+
+        /// <summary>
+        /// Loads the item, its presentations and its classifications into the three steps.
+        /// </summary>
+        private async Task CargarArticulo(int articuloId)
+        {
+            try
+            {
+                var art = await _data.QueryOneExpr<Articulos>(x => x.ArticuloId == articuloId);
                 Articulo = art;
-                var artpres = await _data.QueryAllExpr<ArticulosUmdView>(x => x.ArticuloId == 1014);
+                var artpres = await _data.QueryAllExpr<ArticulosUmdView>(x => x.ArticuloId == articuloId);
                 Presentaciones = artpres;
                 // The classification query takes a single criterion: a list of item ids as
                 // strings, built from the item just loaded.
@@ -62,10 +78,44 @@ namespace SolvoTor.Components.Pages
             await _js.InvokeVoidAsync("window.scrollTo", 0, 0);
         }
         void Regresar() { }
-        void CrearNuevo() { }
-        void EditarExistente() { }
-        void Inactivar() { }
-        void BuscarArticulo() { }
+
+        /// <summary>
+        /// Clears the three steps; the new item has id 0, so it is saved with TipoTrans 0.
+        /// </summary>
+        void CrearNuevo()
+        {
+            Articulo = new();
+            Presentaciones = [];
+            lstArticulosClasificaDto = [];
+        }
+
+        bool mostrarBusqueda;
+        void EditarExistente() => BuscarArticulo();
+
+        async Task Inactivar()
+        {
+            Articulo.Activo = false;
+            await ActualizarDatos();
+        }
+
+        void BuscarArticulo() => mostrarBusqueda = true;
+
+        private async Task OnArticuloSeleccionado(ArticulosQuery articulo)
+        {
+            mostrarBusqueda = false;
+            await CargarArticulo(articulo.ArticuloId);
+        }
+
+        /// <summary>
+        /// Drops the unsaved changes: the item shown is loaded again, a new one is cleared.
+        /// </summary>
+        private async Task Cancelar()
+        {
+            if (Articulo.ArticuloId == 0)
+                CrearNuevo();
+            else
+                await CargarArticulo(Articulo.ArticuloId);
+        }
 
         private async Task ActualizarDatos()
         {

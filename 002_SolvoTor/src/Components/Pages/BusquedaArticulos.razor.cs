@@ -36,7 +36,7 @@ namespace SolvoTor.Components.Pages
         private int grupoSeleccionado;
         private string textoNombre = string.Empty;
         /// <summary>
-        /// Starts on, and the toggle flips it on each click.
+        /// Starts on, and the toggle flips it on each click; Filtrar sends it.
         /// </summary>
         private bool soloActivos = true;
 
@@ -488,15 +488,16 @@ namespace SolvoTor.Components.Pages
 
 
             // The single filter combines the selected group with a text match of textoNombre
-            // against NombreCorto, using the Icontains filter type. An empty textoNombre is passed
-            // as it is.
+            // against NombreCorto, using the Icontains filter type, and the active-only toggle. An
+            // empty textoNombre is passed as it is.
             List<string> _filtros =
                 ObtenerValoresComoStrings(new ArticulosOptionsQuery
                 {
                     GrupoId = grupoSeleccionado,
                     CampoDescName = nameof(ArticulosQuery.NombreCorto),
                     NombreOrDesc = textoNombre,
-                    TipoFiltroStr = (int)TipoFiltroST.Icontains
+                    TipoFiltroStr = (int)TipoFiltroST.Icontains,
+                    SoloActivos = soloActivos
                 });
 
             // The collection expression wraps this filter list as the only element of the outer
