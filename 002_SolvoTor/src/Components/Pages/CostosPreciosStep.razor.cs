@@ -1,9 +1,7 @@
-using CoreDataAcces.DataAcces;
 using CoreEntity.Inventario.Entity;
 using CoreEntity.Inventario.Views;
 using SolvoTor.Helpers;
 using Microsoft.AspNetCore.Components;
-using Microsoft.JSInterop;
 using Tools;
 
 namespace SolvoTor.Components.Pages
@@ -11,8 +9,6 @@ namespace SolvoTor.Components.Pages
     public partial class CostosPreciosStep : ComponentBase
     {
         [Inject] private OptionsView _optView { get; set; }
-        [Inject] private IJSRuntime _js { get; set; }
-        [Inject] private IGenericDataAcces _data { get; set; }
 
         [Parameter] public Articulos Articulo { get; set; } = new();
         [Parameter] public EventCallback<Articulos> ArticuloChanged { get; set; }

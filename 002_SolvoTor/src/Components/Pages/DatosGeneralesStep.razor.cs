@@ -2,14 +2,12 @@ using CoreDataAcces.DataAcces;
 using CoreEntity.Inventario.Entity;
 using SolvoTor.Helpers;
 using Microsoft.AspNetCore.Components;
-using Microsoft.JSInterop;
 
 namespace SolvoTor.Components.Pages
 {
     public partial class DatosGeneralesStep : ComponentBase
     {
         [Inject] private OptionsView _optView { get; set; }
-        [Inject] private IJSRuntime _js { get; set; }
         [Inject] private IGenericDataAcces _data { get; set; }
 
         /// <summary>
