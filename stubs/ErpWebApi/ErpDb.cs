@@ -1,5 +1,6 @@
 // Stand-in for the ERP's Web API: its queries and procedures over SQLite, one transaction a call.
 using System.Text.RegularExpressions;
+using CoreDataAcces.Helpers;
 using CoreTools;
 using Microsoft.Data.Sqlite;
 using Newtonsoft.Json.Linq;
@@ -113,25 +114,16 @@ public sealed class ErpDb : IDisposable
         string Arg(int i) => i < args.Count ? args[i] : "";
         var t = LeerTabla("Articulos");
         var valores = new List<object>();
+        string P(object v) { valores.Add(v); return "@p" + (valores.Count - 1); }
         var sql = "SELECT a.ArticuloId, a.CodProdt, a.NombreCorto, a.Descripcion, a.GrupoId, g.GrupoName, a.CostoUltimo, "
                 + "a.PrecioVenta, a.Activo, a.ImageName FROM Articulos a LEFT JOIN Grupos g ON g.GrupoId = a.GrupoId WHERE 1 = 1";
         if (!string.IsNullOrWhiteSpace(Arg(1)))
-        {
-            var codigos = Arg(1).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
-            sql += $" AND a.{Col(t, Arg(0))} IN ({string.Join(",", codigos.Select((c, i) => "@p" + (valores.Count + i)))})";
-            valores.AddRange(codigos);
-        }
+            sql += $" AND a.{Col(t, Arg(0))} IN ({string.Join(",", ExprCrit.ToListStr(Arg(1)).Select(P))})";
         if (int.TryParse(Arg(2), out int grupo) && grupo != 0)
-        {
-            sql += $" AND a.GrupoId = @p{valores.Count}";
-            valores.Add(grupo);
-        }
+            sql += $" AND a.GrupoId = {P(grupo)}";
         // TipoFiltroST.Icontains: contains, any case (SQLite's LIKE).
         if (!string.IsNullOrEmpty(Arg(4)))
-        {
-            sql += $" AND a.{Col(t, Arg(3))} LIKE @p{valores.Count}";
-            valores.Add("%" + Arg(4) + "%");
-        }
+            sql += $" AND a.{Col(t, Arg(3))} LIKE {P("%" + Arg(4) + "%")}";
         if (Arg(6) == bool.TrueString)
             sql += " AND a.Activo = 1";
         return Consultar(sql, valores.ToArray());

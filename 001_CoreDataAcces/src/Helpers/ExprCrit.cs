@@ -25,7 +25,6 @@ namespace CoreDataAcces.Helpers
            // Trims each piece and drops the empty ones, e.g. "a, ,b" gives ["a", "b"]; ",," gives
            // an empty list.
            return valores.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
-                   .Select(s => s.Trim())
                    .ToList();
         }
         /// <summary>
