@@ -69,9 +69,14 @@ public class PagesTests : AppContexto
         Assert.Equal(["Unidad", "Caja 12", "Fardo 24"], cut.FindAll(".presentaciones-lista")[0].QuerySelectorAll(".presentacion-nombre").Select(e => e.TextContent));
         Assert.Contains("Sabor", cut.FindAll(".presentaciones-lista")[1].TextContent);
 
+        // A blank code keeps the item shown; unfiltered, the stand-in's first row would be BEB-001.
+        En(cut, () => cut.Find(".search-input").Input("LIM-001"));
+        En(cut, () => cut.Find(".btn-consultar").Click());
+        cut.WaitForAssertion(() => Assert.Equal("Jabón líquido", cut.Find(".producto-info h5").TextContent));
         En(cut, () => cut.Find(".search-input").Input("  "));
         En(cut, () => cut.Find(".btn-consultar").Click());
-        Assert.Equal("Refresco de naranja", cut.Find(".producto-info h5").TextContent);
+        Assert.Throws<Bunit.Extensions.WaitForHelpers.WaitForFailedException>(() =>
+            cut.WaitForAssertion(() => Assert.NotEqual("Jabón líquido", cut.Find(".producto-info h5").TextContent), TimeSpan.FromSeconds(2)));
     }
 
     [Fact]
@@ -175,6 +180,13 @@ public class PagesTests : AppContexto
         cut.WaitForAssertion(() => Assert.Contains("Congratulations", Alertas));
         var nuevo = Assert.Single(await data.QueryAllExpr<Articulos>(x => x.CodProdt == "NUE-001"));
         Assert.Equal(DateTime.Today, nuevo.FechaCreacion);
+
+        // Saved once, the article keeps its new id: a second save updates it.
+        Escribir(cut, ".dg-nombre input", "Nuevo de prueba 2");
+        Boton(cut, "Actualizar");
+        cut.WaitForAssertion(() => Assert.Equal(2, Alertas.Count(a => a == "Congratulations")));
+        var guardado = Assert.Single(await data.QueryAllExpr<Articulos>(x => x.CodProdt == "NUE-001"));
+        Assert.Equal((nuevo.ArticuloId, "Nuevo de prueba 2"), (guardado.ArticuloId, guardado.NombreCorto));
     }
 
     [Fact]

@@ -142,6 +142,7 @@ namespace SolvoTor.Components.Pages
 
                     if(res is not null)
                     {
+                        Articulo.ArticuloId = res.ArticuloId;
                         await _optView.MessajeErrorTryShow($"Congratulations");
                     }
                  
