@@ -6,6 +6,7 @@ using CoreEntity.Inventario.Entity;
 using CoreEntity.Inventario.SotoredProc;
 using CoreEntity.Inventario.Views;
 using CoreTools;
+using System.Net.NetworkInformation;
 
 namespace Tests;
 
@@ -48,6 +49,17 @@ public class GenericDataAccesTests
         var error = await api.GetList<Grupos>(Settings.ErpWebApiUrl, "api/", "InventDb/QueryOne/NoExiste/x/1/false", null);
         Assert.False(error.IsSuccess);
         Assert.Equal("No existe la tabla NoExiste", error.Message);
+
+        // Each call closes its connection: none stays open to the stand-in.
+        await api.GetAllObject<Grupos>(Settings.ErpWebApiUrl, "api/", "InventDb/QueryAll/Grupos/x/*/false", null);
+        await api.Post(Settings.ErpWebApiUrl, "api/", "InventDb/QueryAllCrit", new ParamEspecificatios<Grupos> { TableName = "Grupos" }, null);
+        await api.Put(Settings.ErpWebApiUrl, "api/", "InventDb/Crud", new ParamEspecificatios<Grupos>(), null);
+        var puerto = new Uri(Settings.ErpWebApiUrl).Port;
+        int Abiertas() => IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections()
+            .Count(c => c.RemoteEndPoint.Port == puerto && c.State == TcpState.Established);
+        for (int i = 0; i < 20 && Abiertas() > 0; i++)
+            await Task.Delay(100);
+        Assert.Equal(0, Abiertas());
     }
 
     [Fact]
@@ -70,6 +82,9 @@ public class GenericDataAccesTests
         var unDia = await data.GetAll(new Articulos(), (int)OptionsQuery.GetAll,
             ExprCrit.ToDateRange("FechaCreacion", new DateTime(2026, 3, 5), null), new Dictionary<string, string> { ["GrupoId"] = "2" });
         Assert.Equal("LIM-001", Assert.Single(unDia).CodProdt);
+        var diccionarioPrimero = await data.GetAll(new Articulos(), (int)OptionsQuery.GetAll,
+            new Dictionary<string, string> { ["GrupoId"] = "2" }, ExprCrit.ToDateRange("FechaCreacion", new DateTime(2026, 3, 5), null));
+        Assert.Equal("LIM-001", Assert.Single(diccionarioPrimero).CodProdt);
 
         var porCodigos = await data.GetAll(new Articulos(), (int)OptionsQuery.GetAll, new List<string> { "1015", "1018" });
         Assert.Equal([1015, 1018], porCodigos.Select(a => a.ArticuloId).Order());

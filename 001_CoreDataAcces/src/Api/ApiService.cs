@@ -21,7 +21,7 @@ namespace CoreDataAcces.Api
         {
             try
             {
-                var client = new HttpClient();
+                using var client = new HttpClient();
                 // The URL is servicePrefix + controller joined with no separator, resolved against
                 // urlBase, so urlBase should end in "/" to keep its last segment.
                 client.BaseAddress = new Uri(urlBase);
@@ -33,7 +33,7 @@ namespace CoreDataAcces.Api
                     new AuthenticationHeaderValue("Bearer", Token ?? "");
 
                 var url = $"{servicePrefix}{controller}";
-                var response = await client.GetAsync(url);
+                using var response = await client.GetAsync(url);
                 var result = await response.Content.ReadAsStringAsync();
 
                 // A non-success status returns the response body as the message.
@@ -71,7 +71,7 @@ namespace CoreDataAcces.Api
         {
             try
             {
-                var client = new HttpClient();
+                using var client = new HttpClient();
                 client.BaseAddress = new Uri(urlBase);
                 client.DefaultRequestHeaders.Accept.Clear();
                 client.DefaultRequestHeaders.Accept.Add(
@@ -81,7 +81,7 @@ namespace CoreDataAcces.Api
                     new AuthenticationHeaderValue("Bearer", Token ?? "");
 
                 var url = $"{servicePrefix}{controller}";
-                var response = await client.GetAsync(url);
+                using var response = await client.GetAsync(url);
                 var result = await response.Content.ReadAsStringAsync();
 
                 if (!response.IsSuccessStatusCode)
@@ -115,7 +115,7 @@ namespace CoreDataAcces.Api
         {
             try
             {
-                var client = new HttpClient();
+                using var client = new HttpClient();
                 client.BaseAddress = new Uri(urlBase);
                 client.DefaultRequestHeaders.Accept.Clear();
                 client.DefaultRequestHeaders.Accept.Add(
@@ -125,7 +125,7 @@ namespace CoreDataAcces.Api
                     new AuthenticationHeaderValue("Bearer", Token ?? "");
 
                 var url = $"{servicePrefix}{controller}";
-                var response = await client.GetAsync(url);
+                using var response = await client.GetAsync(url);
                 var result = await response.Content.ReadAsStringAsync();
 
                 if (!response.IsSuccessStatusCode)
@@ -166,15 +166,15 @@ namespace CoreDataAcces.Api
             try
             {
                 var request = JsonConvert.SerializeObject(model);
-                var content = new StringContent(request, Encoding.UTF8, "application/json");
-                var client = new HttpClient();
+                using var content = new StringContent(request, Encoding.UTF8, "application/json");
+                using var client = new HttpClient();
                 client.BaseAddress = new Uri(urlBase);
 
                 client.DefaultRequestHeaders.Authorization =
                     new AuthenticationHeaderValue("Bearer", Token ?? "");
 
                 var url = $"{servicePrefix}{controller}";
-                var response = await client.PostAsync(url, content);
+                using var response = await client.PostAsync(url, content);
                 var result = await response.Content.ReadAsStringAsync();
                 if (!response.IsSuccessStatusCode)
                 {
@@ -213,15 +213,15 @@ namespace CoreDataAcces.Api
             try
             {
                 var request = JsonConvert.SerializeObject(model);
-                var content = new StringContent(request, Encoding.UTF8, "application/json");
-                var client = new HttpClient();
+                using var content = new StringContent(request, Encoding.UTF8, "application/json");
+                using var client = new HttpClient();
                 client.BaseAddress = new Uri(urlBase);
 
                 client.DefaultRequestHeaders.Authorization =
                     new AuthenticationHeaderValue("Bearer", Token ?? "");
 
                 var url = $"{servicePrefix}{controller}";
-                var _response = await client.PutAsync(url, content);
+                using var _response = await client.PutAsync(url, content);
                 var result = await _response.Content.ReadAsStringAsync();
                 if (!_response.IsSuccessStatusCode)
                 {

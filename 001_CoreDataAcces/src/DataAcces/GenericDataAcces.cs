@@ -149,8 +149,10 @@ namespace CoreDataAcces.DataAcces
                                                                      QuoteIdentifier(NameColumn), FechaInicio, FechaFin);
                             }
 
-                            // Sent on its own too; a dictionary that follows joins it with AND.
-                            param.ParamStr = crytLike;
+                            // Sent on its own too; a condition built before it (a dictionary) is
+                            // kept and joined with AND, and a dictionary that follows joins it with AND.
+                            param.ParamStr = param.ParamStr.StartsWith(" WHERE ")
+                                ? param.ParamStr + " AND" + crytLike.Substring(" WHERE".Length) : crytLike;
                         }
 
                         if (_crit is Dictionary<string, string>)
@@ -716,8 +718,7 @@ namespace CoreDataAcces.DataAcces
         /// <exception cref="Exception"></exception>
         public async Task<List<t>> QueryAllExpr<t>(Expression<Func<t,bool>> criteria = null, string orderBy = null, int? top = null)
         {
-            // A null criteria expression throws inside ToDictStr, despite the null default;
-            // orderBy and top are not sent.
+            // A null criteria expression lists every row; orderBy and top are not sent.
             var _list = new List<t>();
             try
             {

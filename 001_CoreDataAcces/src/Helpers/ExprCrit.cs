@@ -16,8 +16,10 @@ namespace CoreDataAcces.Helpers
         {
             // Keys ignore case, so a later test on the same member (x.Id == 1 && x.id == 2)
             // overwrites the earlier value.
+            // A null expression gives an empty dictionary: no filter.
             var parameters = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-            ParseExpression(expression.Body, parameters);
+            if (expression != null)
+                ParseExpression(expression.Body, parameters);
             return parameters;
         }
         public static List<string> ToListStr(string valores)
