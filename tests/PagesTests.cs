@@ -1,5 +1,6 @@
 using Bunit;
 using CoreDataAcces.DataAcces;
+using CoreDataAcces.Helpers;
 using CoreEntity.Inventario.Entity;
 using CoreEntity.Inventario.SotoredProc;
 using Microsoft.AspNetCore.Components;
@@ -77,6 +78,21 @@ public class PagesTests : AppContexto
         En(cut, () => cut.Find(".btn-consultar").Click());
         Assert.Throws<Bunit.Extensions.WaitForHelpers.WaitForFailedException>(() =>
             cut.WaitForAssertion(() => Assert.NotEqual("Jabón líquido", cut.Find(".producto-info h5").TextContent), TimeSpan.FromSeconds(2)));
+
+        // A failed query shows its error.
+        var erp = Settings.ErpWebApiUrl;
+        Settings.ErpWebApiUrl = "http://127.0.0.1:1/";
+        try
+        {
+            En(cut, () => cut.Find(".search-input").Input("BEB-001"));
+            En(cut, () => cut.Find(".btn-consultar").Click());
+            // No render follows the message, so this waits on the alert itself.
+            Assert.True(SpinWait.SpinUntil(() => Alertas.Any(a => a.Contains("Connection refused")), 10000), string.Join("|", Alertas));
+        }
+        finally
+        {
+            Settings.ErpWebApiUrl = erp;
+        }
     }
 
     [Fact]
@@ -101,6 +117,9 @@ public class PagesTests : AppContexto
         ArticulosQuery elegido = null;
         var cut = Render<BusquedaArticulos>(p => p.Add(x => x.OnArticuloSeleccionado, a => elegido = a));
         cut.WaitForAssertion(() => Assert.NotEmpty(cut.FindAll("option")));
+        // The select shows the first group, and that is the one filtered.
+        En(cut, () => cut.Find(".btn-filtrar").Click());
+        cut.WaitForAssertion(() => Assert.Equal(["Refresco de naranja", "Refresco de limón"], cut.FindAll(".resultado-nombre").Select(e => e.TextContent)));
         En(cut, () => cut.Find(".filtro-input").Input("refresco"));
         En(cut, () => cut.Find(".filtro-select").Change("1"));
         En(cut, () => cut.Find(".btn-filtrar").Click());
@@ -196,6 +215,7 @@ public class PagesTests : AppContexto
         menu("Buscar Artículo");
         cut.WaitForAssertion(() => cut.Find(".filtro-input"));
         En(cut, () => cut.Find(".filtro-input").Input("Arroz"));
+        En(cut, () => cut.Find(".filtro-select").Change("3"));
         En(cut, () => cut.Find(".btn-filtrar").Click());
         cut.WaitForAssertion(() => Assert.Single(cut.FindAll(".btn-seleccionar")));
         En(cut, () => cut.Find(".btn-seleccionar").Click());

@@ -31,7 +31,7 @@ namespace SolvoTor.Components.Pages
         [Inject] private CoreDataAcces.DataAcces.IGenericDataAcces _data { get; set; } = null!;
 
         /// <summary>
-        /// Stays 0 until the select raises onchange.
+        /// Starts on the first group, the one the select shows, and follows its onchange.
         /// </summary>
         private int grupoSeleccionado;
         private string textoNombre = string.Empty;
@@ -346,9 +346,8 @@ namespace SolvoTor.Components.Pages
 
             builder.OpenElement(27, "div");
             builder.AddAttribute(28, "class", "filtros-fila");
-            // The select has no bound value. grupoSeleccionado changes only through onchange, so
-            // it stays 0 until the clerk picks a group, even though the browser shows the first
-            // option.
+            // The select has no bound value: the browser shows the first option, which is where
+            // grupoSeleccionado starts, and onchange changes it.
             builder.OpenElement(29, "select");
             builder.AddAttribute(30, "class", "filtro-select");
             builder.AddAttribute(31, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, GruposSelectedItem));
@@ -461,6 +460,7 @@ namespace SolvoTor.Components.Pages
             List<Grupos> _grupos = await _data.QueryAllExpr<Grupos>(x => x.Activo == true);
 
             grupos = _grupos;
+            grupoSeleccionado = grupos.FirstOrDefault()?.GrupoId ?? 0;
         }
 
         /// <summary>
@@ -500,13 +500,20 @@ namespace SolvoTor.Components.Pages
                     SoloActivos = soloActivos
                 });
 
-            // The collection expression wraps this filter list as the only element of the outer
-            // list.
-            List<ArticulosQuery>? _resultados = await _data.QueryAllCrit<ArticulosQuery>([_filtros]);
+            try
+            {
+                // The collection expression wraps this filter list as the only element of the outer
+                // list.
+                List<ArticulosQuery>? _resultados = await _data.QueryAllCrit<ArticulosQuery>([_filtros]);
 
-            // A null result becomes an empty list, so the panel shows the empty message instead of
-            // failing while rendering.
-            resultados = _resultados ?? [];
+                // A null result becomes an empty list, so the panel shows the empty message instead of
+                // failing while rendering.
+                resultados = _resultados ?? [];
+            }
+            catch (Exception ex)
+            {
+                await _optView.MessajeErrorTryShow(ex.Message);
+            }
             buscando = false;
             // This render is needed because the flag and results change after the await.
             StateHasChanged();

@@ -31,8 +31,8 @@ public partial class ConsultaArticulos : ComponentBase
 
 
     /// <summary>
-    /// async void because it is bound directly to the button click; exceptions thrown here are not
-    /// observed by the caller.
+    /// async void because it is bound directly to the button click, so a failed query is shown here
+    /// as an error message.
     /// </summary>
     private async void ConsultarArticulo()
     {
@@ -42,19 +42,26 @@ public partial class ConsultaArticulos : ComponentBase
             return;
         }
 
-        var expresiones = ExprCrit.ObtenerValoresComoStrings(new ArticulosOptionsQuery
+        try
         {
-            CodProdtName = "CodProdt",
-            CodigosProdt = codigoArticulo
-        });
+            var expresiones = ExprCrit.ObtenerValoresComoStrings(new ArticulosOptionsQuery
+            {
+                CodProdtName = "CodProdt",
+                CodigosProdt = codigoArticulo
+            });
 
-        var resultado = await _data.QueryAllCrit<ArticulosQuery>(expresiones);
+            var resultado = await _data.QueryAllCrit<ArticulosQuery>(expresiones);
 
-        // When nothing matches, an empty ArticulosQuery is shown instead of keeping the previous
-        // item, so stale data is not left on screen.
-        var Item = resultado?.FirstOrDefault() ?? new ArticulosQuery();
+            // When nothing matches, an empty ArticulosQuery is shown instead of keeping the previous
+            // item, so stale data is not left on screen.
+            var Item = resultado?.FirstOrDefault() ?? new ArticulosQuery();
 
-        await CargarDetalleArticulo(Item);
+            await CargarDetalleArticulo(Item);
+        }
+        catch (Exception ex)
+        {
+            await _optView.MessajeErrorTryShow(ex.Message);
+        }
     }
 
     private async Task OnArticuloSeleccionadoDesdeBusqueda(ArticulosQuery articulo)
@@ -144,8 +151,9 @@ public partial class ConsultaArticulos : ComponentBase
                 await CargarImagenProducto(args.Articulo.ImageName);
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            await _optView.MessajeErrorTryShow(ex.Message);
         }
 
         // Runs even when the upload fails or throws, so the modal's UI is refreshed either way.
