@@ -79,15 +79,24 @@ public class PagesTests : AppContexto
         Assert.Throws<Bunit.Extensions.WaitForHelpers.WaitForFailedException>(() =>
             cut.WaitForAssertion(() => Assert.NotEqual("Jabón líquido", cut.Find(".producto-info h5").TextContent), TimeSpan.FromSeconds(2)));
 
-        // A failed query shows its error.
+        // A failed query shows its error: by code, the search's groups, the row picked from it.
         var erp = Settings.ErpWebApiUrl;
+        // No render follows the message, so this waits on the alert itself.
+        void Falla(int n) => Assert.True(SpinWait.SpinUntil(() => Alertas.Count(a => a.Contains("Connection refused")) == n, 10000), string.Join("|", Alertas));
         Settings.ErpWebApiUrl = "http://127.0.0.1:1/";
         try
         {
             En(cut, () => cut.Find(".search-input").Input("BEB-001"));
             En(cut, () => cut.Find(".btn-consultar").Click());
-            // No render follows the message, so this waits on the alert itself.
-            Assert.True(SpinWait.SpinUntil(() => Alertas.Any(a => a.Contains("Connection refused")), 10000), string.Join("|", Alertas));
+            Falla(1);
+            En(cut, () => cut.Find(".btn-buscar").Click());
+            Falla(2);
+            Settings.ErpWebApiUrl = erp;
+            En(cut, () => cut.Find(".btn-filtrar").Click());
+            cut.WaitForAssertion(() => Assert.NotEmpty(cut.FindAll(".btn-seleccionar")));
+            Settings.ErpWebApiUrl = "http://127.0.0.1:1/";
+            En(cut, () => cut.Find(".btn-seleccionar").Click());
+            Falla(3);
         }
         finally
         {

@@ -456,11 +456,18 @@ namespace SolvoTor.Components.Pages
 
         private async Task CargarGrupos()
         {
-            // Only groups flagged Activo are offered.
-            List<Grupos> _grupos = await _data.QueryAllExpr<Grupos>(x => x.Activo == true);
+            try
+            {
+                // Only groups flagged Activo are offered.
+                List<Grupos> _grupos = await _data.QueryAllExpr<Grupos>(x => x.Activo == true);
 
-            grupos = _grupos;
-            grupoSeleccionado = grupos.FirstOrDefault()?.GrupoId ?? 0;
+                grupos = _grupos;
+                grupoSeleccionado = grupos.FirstOrDefault()?.GrupoId ?? 0;
+            }
+            catch (Exception ex)
+            {
+                await _optView.MessajeErrorTryShow(ex.Message);
+            }
         }
 
         /// <summary>

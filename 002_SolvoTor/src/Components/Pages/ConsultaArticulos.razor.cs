@@ -76,7 +76,14 @@ public partial class ConsultaArticulos : ComponentBase
             articulo.ImageName = "0.png";
         }
 
-        await CargarDetalleArticulo(articulo);
+        try
+        {
+            await CargarDetalleArticulo(articulo);
+        }
+        catch (Exception ex)
+        {
+            await _optView.MessajeErrorTryShow(ex.Message);
+        }
     }
 
     private async Task CargarDetalleArticulo(ArticulosQuery articulo)
