@@ -7,7 +7,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
-using System.Reflection.Emit;
 using System.Threading.Tasks;
 using Tools;
 
@@ -82,7 +81,7 @@ namespace CoreDataAcces.DataAcces
                 }
                 // When no [Key] is found, a property named exactly "Id" is used as the key; with
                 // neither, the key name and value stay empty.
-                bool HastPropertyKey = type.GetProperty("Id") != null ? true : false;
+                bool HastPropertyKey = type.GetProperty("Id") != null;
                 if (string.IsNullOrEmpty(keyPropertyName) && HastPropertyKey)
                 {
                     keyPropertyName = "Id";
@@ -101,7 +100,7 @@ namespace CoreDataAcces.DataAcces
                     DatabaseName = DatabaseName,
                     DatabasePrincipalName = SticObject.DatabaseNameSPGeneric,
                     TableName = tableName.Trim(),
-                    KeycolumName = keyPropertyName.ToString(),
+                    KeycolumName = keyPropertyName,
                     KeycolumnValue = KeyPropertyValueStr,
                     Json = objJson,
                     TypeQuery = TpoOptions,
@@ -804,7 +803,7 @@ namespace CoreDataAcces.DataAcces
                 }
                 // The returned object replaces the input, so values set by the service (such as a
                 // new key) reach the caller.
-                Item = (t)_excuteTrans.Data;
+                Item = _excuteTrans.Data;
             }
             catch (Exception e)
             {
