@@ -1,4 +1,5 @@
 using CoreDataAcces.DataAcces;
+using CoreTools;
 using CoreEntity.Inventario.Entity;
 using CoreEntity.Inventario.SotoredProc;
 using CoreEntity.Inventario.Views;
@@ -48,14 +49,11 @@ namespace SolvoTor.Components.Pages
         {
             try
             {
-                var art = await _data.QueryOneExpr<Articulos>(x => x.ArticuloId == articuloId);
-                Articulo = art;
-                var artpres = await _data.QueryAllExpr<ArticulosUmdView>(x => x.ArticuloId == articuloId);
-                Presentaciones = artpres;
+                Articulo = await _data.QueryOneExpr<Articulos>(x => x.ArticuloId == articuloId);
+                Presentaciones = await _data.QueryAllExpr<ArticulosUmdView>(x => x.ArticuloId == articuloId);
                 // The classification query takes a single criterion: a list of item ids as
                 // strings, built from the item just loaded.
-                var lst = await _data.QueryAllCrit<ArticulosClasificacionDto>(new object[] { new List<string>() { Articulo.ArticuloId.ToString() } });
-                lstArticulosClasificaDto = lst;
+                lstArticulosClasificaDto = await _data.QueryAllCrit<ArticulosClasificacionDto>(new object[] { new List<string>() { Articulo.ArticuloId.ToString() } });
                 // Cleared only after every query has finished, so the steps never render with
                 // partly loaded lists.
                 cargando = false;
@@ -124,7 +122,7 @@ namespace SolvoTor.Components.Pages
                 // Guards against a null item, which the bound steps could assign back.
                 if (Articulo == null)
                 {
-                    await _optView.MessajeErrorTryShow($"Posible referencia a objeto Articulo nula");
+                    await _optView.MessajeErrorTryShow("Posible referencia a objeto Articulo nula");
                     return;
                 }
                 var tran = new ArticulosTransact(Articulo);
@@ -138,12 +136,12 @@ namespace SolvoTor.Components.Pages
                     // An id of 0 means the item has not been stored yet, so it is sent as type 0;
                     // any other id is sent as type 1.
                     tran.TipoTrans = Articulo.ArticuloId == 0 ? 0 : 1;
-                    var res = await _data.Crud<ArticulosTransact>(tran, 2, null);
+                    var res = await _data.Crud<ArticulosTransact>(tran, (int)OptionsQuery.Update, null);
 
                     if(res is not null)
                     {
                         Articulo.ArticuloId = res.ArticuloId;
-                        await _optView.MessajeErrorTryShow($"Congratulations");
+                        await _optView.MessajeErrorTryShow("Congratulations");
                     }
                  
                 }

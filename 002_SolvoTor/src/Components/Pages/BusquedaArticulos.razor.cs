@@ -459,9 +459,7 @@ namespace SolvoTor.Components.Pages
             try
             {
                 // Only groups flagged Activo are offered.
-                List<Grupos> _grupos = await _data.QueryAllExpr<Grupos>(x => x.Activo == true);
-
-                grupos = _grupos;
+                grupos = await _data.QueryAllExpr<Grupos>(x => x.Activo == true);
                 grupoSeleccionado = grupos.FirstOrDefault()?.GrupoId ?? 0;
             }
             catch (Exception ex)

@@ -50,11 +50,9 @@ namespace SolvoTor.Components.Pages
         {
             try
             {
-                var tipos = await _data.QueryAllExpr<ClasificacionTipo>(x => x.Activo == true);
-                lstTipoClasificaciones = tipos;
+                lstTipoClasificaciones = await _data.QueryAllExpr<ClasificacionTipo>(x => x.Activo == true);
 
-                var clasificaciones = await _data.QueryAllExpr<Clasificaciones>(x => x.Activo == true);
-                lstClasificaciones = clasificaciones;
+                lstClasificaciones = await _data.QueryAllExpr<Clasificaciones>(x => x.Activo == true);
 
                 // Preselects the first type so the values column is filled on load. With no active
                 // types, TClasifI stays null.
