@@ -15,7 +15,7 @@ namespace SolvoTor
             // ── Cultura es-NI con decimal = punto (.), miles = coma (,) ──
             // Esto afecta double.TryParse, decimal.TryParse y ToString() en
             // Debug.WriteLine sin necesidad de tocar cada llamada individual.
-            var invariantCulture = new CultureInfo("es-NI")
+            var culturaEsNi = new CultureInfo("es-NI")
             {
                 NumberFormat =
                 {
@@ -25,8 +25,8 @@ namespace SolvoTor
             };
             // Set before the builder runs, so parsing and formatting follow these separators; for
             // example, 1234.5 formatted with "N2" gives "1,234.50".
-            CultureInfo.DefaultThreadCurrentUICulture = invariantCulture;
-            CultureInfo.DefaultThreadCurrentCulture = invariantCulture;
+            CultureInfo.DefaultThreadCurrentUICulture = culturaEsNi;
+            CultureInfo.DefaultThreadCurrentCulture = culturaEsNi;
             // ─────────────────────────────────────────────────────────────────
 
             var builder = MauiApp.CreateBuilder();

@@ -7,7 +7,7 @@ namespace SolvoTor.Helpers
 {
     public class VerifycateAccesCodePassKeyServices : ServicioBase
     {
-        public static async Task<Users> StudentLogIng(
+        public static async Task<Users> UserLogIn(
           
             string CodAccessKey,
             string PasswAccesKey)

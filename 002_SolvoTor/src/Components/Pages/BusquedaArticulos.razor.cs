@@ -478,10 +478,10 @@ namespace SolvoTor.Components.Pages
             int _grupoId = Convert.ToInt32(e.Value);
             grupoSeleccionado = _grupoId;
 
-            Grupos _menus = grupos.FirstOrDefault(x => x.GrupoId == _grupoId);
+            Grupos _grupo = grupos.FirstOrDefault(x => x.GrupoId == _grupoId);
 
             // Shows the chosen group's description in a browser alert through JS interop.
-            await _js.InvokeVoidAsync("alert", _menus.GrupoDesc);
+            await _js.InvokeVoidAsync("alert", _grupo.GrupoDesc);
         }
 
         private async Task Filtrar()

@@ -19,7 +19,7 @@ namespace SolvoTor.Components.Pages
         {
             try
             {
-                ExecDb.UserInit = await VerifycateAccesCodePassKeyServices.StudentLogIng(codigoAcceso, clave);
+                ExecDb.UserInit = await VerifycateAccesCodePassKeyServices.UserLogIn(codigoAcceso, clave);
                 Navigation.NavigateTo("/menu");
             }
             catch (Exception ex)
